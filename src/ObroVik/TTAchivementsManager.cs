@@ -53,6 +53,23 @@ namespace ObroVik
 
         void Start()
         {
+            foreach (ScriptableAchivementEvent achivEvent in achievemtnsData.events)
+            {
+                foreach (ScriptableAchivement achiv in achivEvent.achivements)
+                {
+                    AchivementData item = new AchivementData(achiv);
+                    item.eventName = achivEvent.id;
+                    item.isReported = TTPlayerPrefs.GetBool("IsAchivReported_" + achiv.id, false);
+                    achivements.Add(item);
+                }
+            }
+            TTScoreManager.OnScoreUpdated += OnScoreUpdated;
+        }
+
+        public override void OnDestroy()
+        {
+            base.OnDestroy();
+            TTScoreManager.OnScoreUpdated -= OnScoreUpdated;
         }
 
         public void ReportEvent(string eventName, int value, bool isInRun = true)
@@ -76,9 +93,9 @@ namespace ObroVik
                     {
                         psdkSupport.ReportAchievement(item.id);
                         string key = "IsAchivReported_" + item.id;
-                        TTPlayerPrefs.GetBool(key, true);
-                        // Kept in memory only, so ShouldReport refuses this item for the rest of
-                        // the session.
+                        TTPlayerPrefs.SetBool(key, true);
+                        // Saved, so ShouldReport refuses this item for the rest of the session and
+                        // in later ones.
                         item.isReported = true;
                     }
                 }
