@@ -40,18 +40,19 @@ public static class Commands
         {
             switch (verb)
             {
-                case "click": Require(arg, "click NAME"); Click(arg); break;
-                case "toggle": Require(arg, "toggle NAME"); Toggle(arg); break;
+                case "click": if (Has(parts, 2, "click NAME")) Click(arg); break;
+                case "toggle": if (Has(parts, 2, "toggle NAME")) Toggle(arg); break;
                 case "type":
-                    Require(arg, "type NAME TEXT");
-                    Type(arg, parts.Length > 2 ? line.Substring(line.IndexOf(arg, verb.Length, StringComparison.Ordinal) + arg.Length).Trim() : string.Empty);
+                    // The text is the rest of the line after the name, spaces included.
+                    if (Has(parts, 2, "type NAME TEXT"))
+                        Type(arg, line.Substring(line.IndexOf(arg, verb.Length, StringComparison.Ordinal) + arg.Length).Trim());
                     break;
-                case "choose": Require(parts.Length > 2 ? arg : null, "choose NAME INDEX"); Choose(arg, int.Parse(parts[2], Inv)); break;
-                case "touch": Engine.PointerDown(Point(parts)); break;
-                case "drag": Engine.PointerMove(Point(parts)); break;
+                case "choose": if (Has(parts, 3, "choose NAME INDEX")) Choose(arg, int.Parse(parts[2], Inv)); break;
+                case "touch": if (Has(parts, 3, "touch X Y")) Engine.PointerDown(Point(parts)); break;
+                case "drag": if (Has(parts, 3, "drag X Y")) Engine.PointerMove(Point(parts)); break;
                 case "release": Engine.PointerUp(); break;
                 case "escape": Engine.KeyDown(KeyCode.Escape); break;
-                case "wait": Require(arg, "wait SECONDS"); Engine.Run(Seconds(arg)); break;
+                case "wait": if (Has(parts, 2, "wait SECONDS")) Engine.Run(Seconds(arg)); break;
                 case "show": Console.WriteLine(Screen()); break;
                 case "help": Console.WriteLine(Help); break;
                 default: Console.WriteLine("unknown command '" + parts[0] + "' (type help)"); break;
@@ -59,7 +60,7 @@ public static class Commands
         }
         catch (FormatException)
         {
-            Console.WriteLine("bad number in '" + line + "'");
+            Console.WriteLine("not a number in '" + line + "'");
         }
     }
 
@@ -74,14 +75,15 @@ public static class Commands
 
     static float Seconds(string s) { return float.Parse(s, NumberStyles.Float, Inv); }
 
-    static void Require(string arg, string usage)
+    static bool Has(string[] parts, int count, string usage)
     {
-        if (arg == null) throw new FormatException();
+        if (parts.Length >= count) return true;
+        Console.WriteLine("usage: " + usage);
+        return false;
     }
 
     static Vector3 Point(string[] parts)
     {
-        if (parts.Length < 3) throw new FormatException();
         return new Vector3(float.Parse(parts[1], Inv), float.Parse(parts[2], Inv), 0);
     }
 
@@ -107,17 +109,19 @@ public static class Commands
     }
 
     /// <summary>
-    /// Components of type T on objects named NAME (or on their children), visible ones first.
+    /// Components of type T on objects named NAME, visible ones first. Fields, toggles and
+    /// drop-downs may also sit on a child, so a panel's name finds its control; buttons may not.
     /// </summary>
     static List<T> Find<T>(string name) where T : Component
     {
+        bool inChildren = typeof(T) != typeof(Button);
         var canvas = Canvas();
         if (canvas == null) return new List<T>();
         var found = new List<T>();
         foreach (var t in Tree(canvas.transform).Where(t => Matches(t, name)))
         {
             var c = t.GetComponent<T>();
-            if (c == null)
+            if (c == null && inChildren)
                 c = Tree(t).Select(x => x.GetComponent<T>()).FirstOrDefault(x => x != null);
             if (c != null && !found.Contains(c)) found.Add(c);
         }
@@ -345,7 +349,7 @@ public static class Commands
         var bar = t.GetComponent<LevelUnlockProgressBar>();
         if (bar != null)
         {
-            var fill = t.Find("BG/FillPanel") ?? (t.Find("BG") != null ? t.Find("BG").Find("FillPanel") : null);
+            var fill = t.Find("BG") != null ? t.Find("BG").Find("FillPanel") : null;
             var img = fill != null ? fill.GetComponent<Image>() : null;
             if (img != null) parts.Add(string.Format(Inv, "fill {0:0.##}", img.fillAmount));
         }
@@ -401,7 +405,7 @@ public static class Commands
         {
             var body = e.transform.Find("EnemyObject");
             string state = body != null && !body.gameObject.activeSelf ? "appearing" : "active";
-            var shield = e.transform.Find("EnemyObject/Shield") ?? (body != null ? body.Find("Shield") : null);
+            var shield = body != null ? body.Find("Shield") : null;
             if (shield != null && shield.gameObject.activeSelf) state += ", shield up";
             sb.AppendLine("  enemy " + Clean(e.name) + " " + At(e.transform) + " " + state);
         }

@@ -1,5 +1,5 @@
 // The engine's part: load the boot scene, run frames paced to the wall clock, and apply typed lines
-// between frames until input ends. `dotnet run --project example -- --fresh` starts from empty saves.
+// between frames until input ends.
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
@@ -11,12 +11,6 @@ public static class Program
 
     public static void Main(string[] args)
     {
-        if (Array.IndexOf(args, "--fresh") >= 0)
-        {
-            PlayerPrefs.DeleteAll();
-            PlayerPrefs.Save();
-        }
-
         var lines = new ConcurrentQueue<string>();
         bool inputEnded = false;
         var reader = new Thread(() =>

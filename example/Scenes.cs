@@ -595,8 +595,7 @@ public static class Scenes
         menuSkinHolder.isUi = true;
         menuSkinHolder.spinner = menuSkin.gameObject;
         var unlockBar = Ui("LevelUnlockBar", main, 0, 20);
-        var unlock = unlockBar.AddComponent<LevelUnlockProgressBar>();
-        unlockBar.AddComponent<Button>().onClick.AddListener(unlock.SetBar);    // tap the bar to refresh it
+        unlockBar.AddComponent<LevelUnlockProgressBar>();
         var unlockBg = Img("BG", unlockBar);
         Txt("Text", unlockBg.gameObject, "");
         Img("FillPanel", unlockBg.gameObject).fillAmount = 0;
@@ -714,6 +713,7 @@ public static class Scenes
         var musicToggle = Tgl("MusicToggle", settings, "Music", true, on => hud.MusicToggleChanged(on), 0, 100).gameObject;
         var soundToggle = Tgl("SoundToggle", settings, "Sound", true, on => hud.SoundToggleChanged(on), 0, 0).gameObject;
         var vibrateToggle = Tgl("VibrateToggle", settings, "Vibration", true, on => hud.VibeToggleChanged(on), 0, -100).gameObject;
+        Btn("RestoreButton", settings, "Restore purchases", () => hud.RestorePurchases(), 0, -175);
         Btn("CloseSettingsButton", settings, "Close", () => hud.SettingsButtonClicked(), 0, -250);
 
         Btn("DebugButton", canvas, "Debug", () => hud.DebugButtonClicked(), 680, 40);

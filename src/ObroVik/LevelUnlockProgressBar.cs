@@ -19,6 +19,7 @@ namespace ObroVik
 			// and the next call throws.
 			text = transform.Find("BG").Find("Text").GetComponent<Text>();
 			bar = transform.Find("BG").Find("FillPanel").GetComponent<Image>();
+			SetBar();
 		}
 
 		//------------------------------------------------------------------

@@ -383,10 +383,16 @@ namespace ObroVik
             {
                 return;
             }
+            pauseButton.SetActive(false);
+            pauseMaskPanel.SetActive(true);
+            pausePanel.SetActive(true);
         }
 
         public override void OnRunResume()
         {
+            pauseMaskPanel.SetActive(false);
+            pausePanel.SetActive(false);
+            pauseButton.SetActive(true);
         }
 
         public override void OnRunContinue()
