@@ -10,7 +10,7 @@ namespace TabTale.Plugins.PSDK
     /// </summary>
     public class PSDKMgr
     {
-        public static readonly PSDKMgr Instance = new PSDKMgr();
+        public static PSDKMgr Instance = new PSDKMgr();
 
         /// <summary>
         /// Test hook: makes Setup fail.
