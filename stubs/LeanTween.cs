@@ -143,27 +143,33 @@ public static class LeanTween
 
     public static LTDescr moveX(GameObject go, float to, float time)
     {
-        float from = 0f;
-        LTDescr tween = Add(go, time);
-        tween.onStart = () => from = go.transform.position.x;
-        tween.onProgress = (p) =>
-        {
-            Vector3 position = go.transform.position;
-            position.x = from + (to - from) * p;
-            go.transform.position = position;
-        };
-        return tween;
+        return moveAlong(go, to, time, true);
     }
 
     public static LTDescr moveY(GameObject go, float to, float time)
     {
+        return moveAlong(go, to, time, false);
+    }
+
+    /// <summary>
+    /// Moves the world position along x or y only.
+    /// </summary>
+    private static LTDescr moveAlong(GameObject go, float to, float time, bool alongX)
+    {
         float from = 0f;
         LTDescr tween = Add(go, time);
-        tween.onStart = () => from = go.transform.position.y;
+        tween.onStart = () => from = alongX ? go.transform.position.x : go.transform.position.y;
         tween.onProgress = (p) =>
         {
             Vector3 position = go.transform.position;
-            position.y = from + (to - from) * p;
+            if (alongX)
+            {
+                position.x = from + (to - from) * p;
+            }
+            else
+            {
+                position.y = from + (to - from) * p;
+            }
             go.transform.position = position;
         };
         return tween;
