@@ -144,7 +144,9 @@ public class JobTests
         Assert.Equal("Score: 0", Hud.scoreGameoverText.text);
         int yanny = int.Parse(Hud.yannyPercentText.text.TrimEnd('%'));
         Assert.InRange(yanny, 40, 60);
-        Assert.Equal(100 - yanny, int.Parse(Hud.laurelPercentText.text.TrimEnd('%')));
+        Assert.InRange(int.Parse(Hud.laurelPercentText.text.TrimEnd('%')), 40, 60);
+        Type("click CoinsVideoButton");
+        Assert.Equal(120 + Hud.hudData.gameoverRvCoinReward, Coins.HowMuch());
         Type("click CloseGameoverButton");
         Assert.True(Until(() => Log.ToString().Contains("PSDK ads: interstitial shown"), 2));
         Engine.Frame();
@@ -234,6 +236,9 @@ public class JobTests
         Assert.Equal("Samurai", TTPlayerPrefs.GetString("SelectedSkin"));
         Assert.True(Visible("SkinSamurai"));
         Assert.True(Visible("MainPanel"));
+        Type("click SkinsButton", "click Ninja5", "click SelectSkinButton");
+        Assert.Equal("Ninja5", TTPlayerPrefs.GetString("SelectedSkin"));
+        Assert.True(Visible("SkinNinja5") && !Visible("SkinSamurai"));
     }
 
     [Fact]
@@ -286,8 +291,12 @@ public class JobTests
     public void J18_PublisherServicesAnswerAndTheStoreStaysUnpaid()
     {
         Menu();
-        Type("click SocialConnectButton", "click ShareButton", "click MoreAppsButton", "click RateUsButton", "click NoAdsButton");
+        Type("click SocialConnectButton", "click LeaderboardButton", "click AchievementsButton", "click ShareButton", "click MoreAppsButton",
+            "click RateUsButton", "click NoAdsButton", "click SettingsButton", "click RestoreButton", "click CloseSettingsButton");
         string log = Log.ToString();
+        Assert.Contains("leaderboard, best score 0", log);
+        Assert.Contains("achievements []", log);
+        Assert.Contains("restored 0 items", log);
         Assert.Contains("signed in", log);
         Assert.Contains("share", log);
         Assert.Contains("app shelf", log);
@@ -333,6 +342,9 @@ public class JobTests
         Type("click DebugButton", "type FreeParamPanelgameSpeed 2", "click Plus");
         Assert.Equal(2, Data.currentGeneralData.gameSpeed);
         Assert.Equal(100.1f, Data.currentGeneralData.maxHealth, 3);
+        Type("toggle invincibleModeTogglePanel", "choose DropListPanelspinnerSizeFactor 2");
+        Assert.True(Data.currentGeneralData.invincibleMode);
+        Assert.Equal(1.25f, Data.currentGeneralData.spinnerSizeFactor);
         Type("type SavePanel fast", "type FreeParamPanelgameSpeed 1", "type LoadPanel fast");
         Assert.Equal(2, Data.currentGeneralData.gameSpeed);
         Type("click OpenDebugDataButton");

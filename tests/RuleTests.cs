@@ -285,4 +285,14 @@ public class RuleTests
         Assert.Equal(0, thrownBomb.currentBombSpeed);
         Assert.Equal(1, TTPlayerPrefs.GetInt("Stat_Accumulated_Explosion"));
     }
+
+    [Fact]
+    public void Enemies_ABunkerCyclesItsShield()
+    {
+        Play();
+        var bunker = SimplePool.Spawn(WavePrefab<BunkerBehaviour>().gameObject, new Vector3(3, 4, 0), Quaternion.identity).GetComponent<BunkerBehaviour>();
+        Assert.True(Until(() => bunker.shieldObject.activeSelf, 3));
+        Assert.True(Until(() => !bunker.shieldObject.activeSelf, 3));
+        Assert.True(Until(() => bunker.shieldObject.activeSelf, 3));
+    }
 }
