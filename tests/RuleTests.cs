@@ -295,4 +295,14 @@ public class RuleTests
         Assert.True(Until(() => !bunker.shieldObject.activeSelf, 3));
         Assert.True(Until(() => bunker.shieldObject.activeSelf, 3));
     }
+
+    [Fact]
+    public void Achievements_AnOutOfRunAchievementIsReportedAtRunEndAndRemembered()
+    {
+        Play();
+        Score.GiveScore(100);
+        Assert.False(TTPlayerPrefs.GetBool("IsAchivReported_Total100"));
+        Flow.EndRun();
+        Assert.True(TTPlayerPrefs.GetBool("IsAchivReported_Total100"));
+    }
 }

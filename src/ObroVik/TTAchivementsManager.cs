@@ -143,6 +143,8 @@ namespace ObroVik
                 if (item.ShouldReport(false))
                 {
                     psdkSupport.ReportAchievement(item.id);
+                    TTPlayerPrefs.SetBool("IsAchivReported_" + item.id, true);
+                    item.isReported = true;
                 }
             }
         }
