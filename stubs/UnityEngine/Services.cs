@@ -76,7 +76,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
         public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
     }
@@ -133,8 +132,6 @@ namespace UnityEngine
         {
             return Get(key) ?? defaultValue;
         }
-
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
         public static void DeleteAll()
         {

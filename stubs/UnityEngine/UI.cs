@@ -39,14 +39,12 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void Invoke() { Raise(); }
     }
 
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
         public void Invoke(T0 arg0) { Raise(arg0); }
     }
 }
@@ -75,7 +73,6 @@ namespace UnityEngine.UI
 
     public class Selectable : Behaviour
     {
-        public bool interactable = true;
     }
 
     /// <summary>A click does nothing while the Button component is disabled.</summary>
