@@ -420,7 +420,7 @@ public static class Scenes
             weighted(25, new[] { waveSpear }),
             weighted(25, new[] { waveChargers, waveEncircle }),
         });
-        var finalLevel = level("FinalLevel", 4, 8, 3, 5, new ScriptableWave[0]);
+        var finalLevel = level("FinalLevel", 3, 0, 0, 0, new ScriptableWave[0]);
         var levels = Asset<ScriptableLevels>("LevelsData");
         levels.levels = new List<ScriptableLevel> { level1, level2 };
 

@@ -89,6 +89,7 @@ public class JobTests
     {
         Play();
         Assert.True(Until(() => Score.Score > 0, 8));
+        Assert.DoesNotContain(null, Object.FindObjectsOfType<RewardHolder>().Select(r => r.rewardSpriteRenderer.sortingLayerName));
         Assert.Contains("[sound] EnemyDeath", Log.ToString());
         Assert.Equal(1, TTPlayerPrefs.GetInt("Stat_Accumulated_KillAnyEnemy"));
         Assert.True(Until(() => Coins.HowMuch() > 120, 6));
@@ -111,6 +112,7 @@ public class JobTests
         Assert.NotEqual(before, Player.spinner.transform.position);
         Assert.True(Until(() => Flow.State != GameState.EndPlay, 2));
         Assert.Equal(1, Regex(Log.ToString(), "Flow: LOSE RUN"));
+        Assert.Equal(1, Regex(Log.ToString(), "Flow: END RUN"));
         Assert.Equal(GameState.Menu, Flow.State);
     }
 
@@ -126,6 +128,8 @@ public class JobTests
         Type("click DebugButton", "click DebugGiveScoreButton", "click DebugGiveScoreButton", "click DebugGiveScoreButton", "click DebugLoseButton");
         Assert.Equal(GameState.LoseDialog, Flow.State);
         Assert.True(Hud.loseDialog.activeSelf);
+        Image bar = GameObject.Find("ReviveCountdown").transform.Find("Front").GetComponent<Image>();
+        Assert.True(Until(() => bar.fillAmount < 1, 1));
         Player.Health = 30;
         Type("click DebugButton", "click WatchVideoButton");
         Assert.Equal(GameState.Play, Flow.State);
@@ -175,6 +179,8 @@ public class JobTests
         Type("click DebugButton", "click PauseButton", "click HomeButton");
         Assert.Same(Data.levelsData.levels[0], Data.currentLevel);
         Assert.Equal(1, Time.timeScale);
+        Assert.Single(background.transform.Cast<Transform>(), t => t.name.StartsWith("BG_"));
+        Assert.Equal(Data.levelsData.levels.Last().maxEnemiesOnScreen, Find<TTLevelManager>().finalLevel.maxEnemiesOnScreen);
     }
 
     [Fact]
@@ -182,6 +188,8 @@ public class JobTests
     {
         Play();
         var manager = Find<EnemyManager>();
+        Type("escape", "escape");
+        Assert.False(manager.waveTimerPaused);
         Until(() => manager.activeEnemies.Any(e => e.transform.Find("EnemyObject").gameObject.activeSelf), 3);
         Type("escape");
         Assert.Equal(GameState.Pause, Flow.State);

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using ObroVik;
 using RenvoBex;
 using TabTale.Plugins.PSDK;
@@ -304,5 +305,19 @@ public class RuleTests
         Assert.False(TTPlayerPrefs.GetBool("IsAchivReported_Total100"));
         Flow.EndRun();
         Assert.True(TTPlayerPrefs.GetBool("IsAchivReported_Total100"));
+    }
+
+    [Fact]
+    public void Events_DestroyedBehavioursLeaveTheStaticEvents()
+    {
+        Menu();
+        var gone = new List<Object>(Object.FindObjectsOfType<SkinHolder>()) { Find<TTLevelManager>(), Hud, Find<EnemyManager>() };
+        gone.ForEach(Object.Destroy);
+        Engine.Frame();
+        var handlers = typeof(TTBehaviour).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            .Select(f => f.GetValue(null) as System.Delegate).Where(d => d != null)
+            .SelectMany(d => d.GetInvocationList());
+        Assert.DoesNotContain(handlers, h => gone.Any(g => ReferenceEquals(g, h.Target)));
     }
 }

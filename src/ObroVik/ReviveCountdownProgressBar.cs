@@ -81,6 +81,7 @@ namespace ObroVik
             // Uses only the Seconds and Milliseconds parts, so it holds only for countdowns under
             // 60 seconds. With a 5 second counter and 2.5 s left, the value is 2500/5000 = 0.5.
             float value = ((timeLeft.Milliseconds + timeLeft.Seconds * 1000f) / counterMiliseconds) ;
+            bar.fillAmount = value;
             
             // lastSeconds starts at -1, so the first active step always writes the text.
             if (lastSeconds != timeLeft.Seconds) {

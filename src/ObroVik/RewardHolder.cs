@@ -31,8 +31,9 @@ namespace ObroVik
 		private Vector3 moveTarget = default(Vector3);
 		private LTDescr _magnetTween;
 
-		void Start()
+		public override void Awake()
 		{
+			base.Awake();
 			_originalSortingLayerName = rewardSpriteRenderer.sortingLayerName;
 		}
 
@@ -84,7 +85,7 @@ namespace ObroVik
 
 		public void Magnetize(GameObject target)
 		{
-			if (isMoving || (!IsPlaying() && !isFlyingToHud) || isMagnetized)
+			if (isMoving || !IsPlaying() || isFlyingToHud || isMagnetized)
 			{
 				return;
 			}

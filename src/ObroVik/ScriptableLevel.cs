@@ -44,6 +44,7 @@ namespace ObroVik
         public void CopyFrom(ScriptableLevel otherLevel)
         {
             CopyFromPartial(otherLevel);
+            maxEnemiesOnScreen = otherLevel.maxEnemiesOnScreen;
             weightedWaves.Clear();
             foreach (ScriptableWave wave in otherLevel.weightedWaves)
             {

@@ -195,6 +195,13 @@ namespace ObroVik
 
         }
 
+        public override void OnDestroy()
+        {
+            base.OnDestroy();
+            TTScoreManager.OnScoreUpdated -= OnScoreUpdated;
+            TTCurrencyManager.OnCurrencyUpdated -= OnCurrencyUpdated;
+        }
+
         /// <summary>
         /// Called before gsdkSupport is looked up again in Start, so it relies on the serialized
         /// reference being set.
@@ -354,7 +361,7 @@ namespace ObroVik
 
                 // The tween below passes values on a 0..100 scale and UpdatePercent scales them by
                 // 0.01 to set the slider.
-                percentSlideImage.value = 50;
+                percentSlideImage.value = 0.5f;
 
                 LeanTween.value(gameObject, UpdatePercent, 50, rawPercentage, 1);
 

@@ -201,6 +201,8 @@ namespace RenvoBex
 
         public override void OnRunExit()
         {
+            Destroy(isCurrentBg1 ? bg1 : bg2);
+            isCurrentBg1 = true;
             SelectBackground(true);          
         }
         

@@ -36,6 +36,7 @@ namespace RenvoBex
         protected override void OnEnable()
         {
             base.OnEnable();
+            mybomb.GetComponent<SpriteRenderer>().enabled = true;
             hasBomb = true;
         }
 
@@ -171,13 +172,13 @@ namespace RenvoBex
 
         private void UpdateSpeed(float speed)
         {
-            enemyMover.velocity += (Vector2)transform.up * speed;
+            enemyMover.velocity += (Vector3)(Vector2)transform.up * speed;
         }
 
 
         private void UpdateSideSpeed(float speed)
         {
-            enemyMover.velocity += (Vector2)transform.right * speed;
+            enemyMover.velocity += (Vector3)(Vector2)transform.right * speed;
         }
     }
 }

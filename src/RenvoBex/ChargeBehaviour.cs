@@ -70,7 +70,7 @@ namespace RenvoBex
 
         private void UpdateSpeed(float speed)
         {
-            enemyMover.velocity += (Vector2)transform.up * speed;
+            enemyMover.velocity += (Vector3)(Vector2)transform.up * speed;
         }
     }
 }

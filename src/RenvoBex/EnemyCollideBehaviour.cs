@@ -47,6 +47,7 @@ namespace RenvoBex
 		private Vector3 PSpushVector;
 		private float currentPSpushMagnitude;
 		private Vector3 shieldPushVector;
+		private LTDescr shieldPushTween;
 		private float currentShieldPushMagnitude;
 		private EnemyMover enemyMover;
 
@@ -164,8 +165,12 @@ namespace RenvoBex
 			}
 			immune = true;
 			shieldPushVector = (this.transform.position - other.transform.position).normalized;
-			// Push speed falls from max to 0 over shieldPushTime; immunity lasts until it ends.
-			LeanTween.value (gameObject, UpdateShieldPush, shieldPushMaxspeed, 0f, shieldPushTime)
+			// Push speed falls from max to 0 over shieldPushTime; immunity lasts until it ends. A new
+			// hit replaces the push still running.
+			if (shieldPushTween != null) {
+				LeanTween.cancel (gameObject, shieldPushTween.uniqueId);
+			}
+			shieldPushTween = LeanTween.value (gameObject, UpdateShieldPush, shieldPushMaxspeed, 0f, shieldPushTime)
 				.setEase (shieldPushCurve).setOnComplete(FinishShieldPush);
 		}
 

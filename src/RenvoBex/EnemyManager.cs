@@ -24,6 +24,7 @@ namespace RenvoBex
 
 		private float waveStartTime;
 		private float remainingTimeInWave;
+		private bool waveTimerStoppedByPause;
 
 		public int maxEnemies = 3;
 
@@ -42,6 +43,13 @@ namespace RenvoBex
 			EnemyCollideBehaviour.EnemyDeath += EnemyCollideBehaviour_EnemyDeath;
 			EnemyWave.EnemyBirth += EnemyWave_EnemyBirth;
 			reviveCountdownText.gameObject.SetActive (false);
+		}
+
+		public override void OnDestroy ()
+		{
+			base.OnDestroy ();
+			EnemyCollideBehaviour.EnemyDeath -= EnemyCollideBehaviour_EnemyDeath;
+			EnemyWave.EnemyBirth -= EnemyWave_EnemyBirth;
 		}
 
 		void EnemyWave_EnemyBirth (GameObject obj)
@@ -191,11 +199,17 @@ namespace RenvoBex
 
 		public override void OnRunPause ()
 		{
+			waveTimerStoppedByPause = !waveTimerPaused;
 			PauseWaveTimer ();
 		}
 
 		public override void OnRunResume ()
 		{
+			// UpdateEnemies returns early while a wave is still spawning, so the timer that the pause
+			// stopped restarts here.
+			if (waveTimerStoppedByPause) {
+				SetWaveTimer ();
+			}
 			UpdateEnemies ();
 		}
 

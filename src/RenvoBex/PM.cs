@@ -210,7 +210,7 @@ namespace RenvoBex
 
 		void TestZeroHealth(GameObject go)
 		{
-			if (playerState.Health <= 0)
+			if (playerState.Health <= 0 && IsPlaying())
 			{
 				if (playerState.isExtraLifeBoostActive)
 				{

@@ -29,6 +29,12 @@ namespace RenvoBex
             TTSkinsManager.OnSkinUpdated += SkinUpdated;
         }
 
+        public override void OnDestroy()
+        {
+            base.OnDestroy();
+            TTSkinsManager.OnSkinUpdated -= SkinUpdated;
+        }
+
         private void OnEnable()
         {
 

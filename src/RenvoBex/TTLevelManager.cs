@@ -25,6 +25,12 @@ namespace RenvoBex
             ResetLevelData();
         }
 
+        public override void OnDestroy()
+        {
+            base.OnDestroy();
+            TTScoreManager.OnScoreUpdated -= ScoreUpdated;
+        }
+
 
         public void ScoreUpdated()
         {
