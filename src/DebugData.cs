@@ -37,13 +37,13 @@ public class DebugData : MonoBehaviour
         openPanelButton.gameObject.SetActive(false);
 
         // Freezes time-scaled gameplay while the panel is open; ClosePanel restores normal speed.
-        Time.timeScale = (float)0;
+        Time.timeScale = 0;
     }
 
     public void ClosePanel()
     {
         panel.SetActive(false);
         openPanelButton.gameObject.SetActive(true);
-        Time.timeScale = (float)1;
+        Time.timeScale = 1;
     }
 }

@@ -17,7 +17,7 @@ namespace ObroVik
 
 				bool isEnergyReward = scriptableReward.type == ScriptableReward.Type.Energy;
 
-				GameObject rewardGO = SimplePool.Spawn((isEnergyReward ? energyPrefab : coinPrefab), transform.position, Quaternion.identity) as GameObject;
+				GameObject rewardGO = SimplePool.Spawn((isEnergyReward ? energyPrefab : coinPrefab), transform.position, Quaternion.identity);
 				rewardGO.transform.position = transform.position;
 				rewardGO.GetComponent<RewardHolder>().Activate(scriptableReward.value);
 			}

@@ -144,7 +144,7 @@ namespace ObroVik
         {
             // With bestScore 0 the division gives infinity for a positive score and NaN for a zero
             // score, and NaN fails the ratio test.
-            float currentRatioInScore = (float)score / (float)bestScore;
+            float currentRatioInScore = (float)score / bestScore;
             return currentRatioInScore >= minBestScoreRatio && score >= minScore;
         }
 

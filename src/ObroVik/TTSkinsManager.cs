@@ -67,7 +67,7 @@ namespace ObroVik
             // throws if no skin is purchased.
             if (skins.Count(s => s.skinName == displayedSkin) == 0)
             {
-                selectedSkinData = skins.First(s => s.isPurchased == true);
+                selectedSkinData = skins.First(s => s.isPurchased);
                 displayedSkinData = selectedSkinData;
                 selectedSkin = selectedSkinData.skinName;
                 displayedSkin = selectedSkin;

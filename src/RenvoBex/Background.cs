@@ -94,15 +94,15 @@ namespace RenvoBex
             // the slot flips once the slide finishes.
             if (isFirstTime)
             {
-                bg1 = (GameObject)Instantiate(backgroundPrefabs[newBg], new Vector3(0, 0, 0), Quaternion.identity);
+                bg1 = Instantiate(backgroundPrefabs[newBg], new Vector3(0, 0, 0), Quaternion.identity);
             }
             else if (isCurrentBg1)
             {
-                bg2 = (GameObject)Instantiate(backgroundPrefabs[newBg], nextPosition, Quaternion.identity);
+                bg2 = Instantiate(backgroundPrefabs[newBg], nextPosition, Quaternion.identity);
             }
             else
             {
-                bg1 = (GameObject)Instantiate(backgroundPrefabs[newBg], nextPosition, Quaternion.identity);
+                bg1 = Instantiate(backgroundPrefabs[newBg], nextPosition, Quaternion.identity);
             }
 
             if (isFirstTime ||!isCurrentBg1)

@@ -54,7 +54,7 @@ namespace RenvoBex
 		private void Init()
 		{
 			initialized = true;
-			GetComponent<ShadowAppearBehaviour> ().ShadowOver += new System.Action<GameObject>(PursueBehaviourSimple_ShadowOver);
+			GetComponent<ShadowAppearBehaviour> ().ShadowOver += ShadowAppearBehaviour_ShadowOver;
 			enemyMover = GetComponent<EnemyMover> ();
 		}
 
@@ -63,7 +63,7 @@ namespace RenvoBex
 			EnemyDustParticles (gameObject);
 		}
 
-		void PursueBehaviourSimple_ShadowOver (GameObject obj)
+		void ShadowAppearBehaviour_ShadowOver (GameObject obj)
 		{
 			isActive = true;
 		}

@@ -52,13 +52,13 @@ namespace RenvoBex
 
 		private void EnemyCollideBehaviour_EnemyDustParticles(GameObject obj)
 		{
-			GameObject particles = SimplePool.Spawn(dustParticles, obj.transform.position, obj.transform.rotation) as GameObject;
+			GameObject particles = SimplePool.Spawn(dustParticles, obj.transform.position, obj.transform.rotation);
 			particles.transform.SetParent(null);
 		}
 
 		private void EnemyCollideBehaviour_EnemyDeathParticles(GameObject obj)
 		{
-			GameObject particles = SimplePool.Spawn(deathParticles, obj.transform.position, Quaternion.identity) as GameObject;
+			GameObject particles = SimplePool.Spawn(deathParticles, obj.transform.position, Quaternion.identity);
 			particles.transform.SetParent(null);
 		}
 
@@ -233,7 +233,7 @@ namespace RenvoBex
 		{
 			Vector3 normalized = (obj2.transform.position - obj1.transform.position).normalized;
 			Vector3 position = obj1.transform.position + normalized * obj1.transform.localScale.x * 0.5f * dataHolder.currentGeneralData.spinnerSizeFactor;
-			GameObject particles = SimplePool.Spawn(hitParticles, position, Quaternion.identity) as GameObject;
+			GameObject particles = SimplePool.Spawn(hitParticles, position, Quaternion.identity);
 		}
 
 		public override void OnRunEnter()

@@ -194,7 +194,7 @@ namespace UnityEngine
                 return other.Overlaps(this);
             }
             Vector3[] a = Corners(), b = other.Corners();
-            return Separated(a, b) == false && Separated(b, a) == false;
+            return !Separated(a, b) && !Separated(b, a);
         }
 
         /// <summary>True when one edge normal of the first box separates the two boxes.</summary>

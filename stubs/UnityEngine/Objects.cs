@@ -139,7 +139,7 @@ namespace UnityEngine
             {
                 // A RectTransform takes the place of the plain Transform.
                 transform.CopyTo((Transform)c);
-                components[0] = (Transform)c;
+                components[0] = c;
                 c.gameObject = this;
                 foreach (Transform child in ((Transform)c).children)
                 {
