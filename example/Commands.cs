@@ -278,7 +278,7 @@ public static class Commands
     static bool OffScreen(Transform t)
     {
         var p = t.position;
-        return p.x < 0 || p.x > 720 || p.y < 0 || p.y > 1280;
+        return p.x < 0 || p.x > UnityEngine.Screen.width || p.y < 0 || p.y > UnityEngine.Screen.height;
     }
 
     static void Describe(Transform t, int depth, StringBuilder sb)

@@ -49,7 +49,7 @@ public static class Harness
             PlayerPrefs.DeleteAll();
         }
         Scenes.Register();
-        Engine.LoadScene("Boot");
+        Engine.LoadScene(Scenes.Boot);
         Engine.Frame();
         Engine.Frame();
     }

@@ -17,7 +17,7 @@ public class JobTests
         Boot();
         Assert.Contains("PSDK initialized successfully.", Log.ToString());
         Assert.True(PSDKMgr.Instance.GetBilling().IsInitialised());
-        Assert.NotNull(GameObject.Find("TTGameManager"));
+        Assert.NotNull(GameObject.Find(TTags.TTGameManager));
         Assert.Null(Find<TabTale.Spinner.GameInitializer>());
     }
 

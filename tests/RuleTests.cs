@@ -204,10 +204,10 @@ public class RuleTests
     {
         Boot();
         PSDKMgr.Instance.FailSetup = true;
-        Engine.LoadScene("Boot");
+        Engine.LoadScene(Scenes.Boot);
         Engine.Frame();
         Assert.Contains("Error: PSDK failed to initialize.", Log.ToString());
-        Assert.Null(GameObject.Find("TTGameManager"));
+        Assert.Null(GameObject.Find(TTags.TTGameManager));
     }
 
     [Fact]

@@ -89,7 +89,7 @@ namespace ObroVik
         /// </summary>
         void InitializeReferences()
         {
-            gameManager = GameObject.Find("TTGameManager");
+            gameManager = GameObject.Find(TTags.TTGameManager);
             gameFlow = gameManager.GetComponent<TTGameFlow>();
             psdkSupport = FindObjectOfType<PublishingService>();
             scoreManager = gameManager.GetComponent<TTScoreManager>();

@@ -26,7 +26,7 @@ namespace ObroVik
             {
                 if (!_dataHolder)
                 {
-                    _dataHolder = GameObject.Find("TTGameManager").GetComponent<TTDataHolder>();
+                    _dataHolder = GameObject.Find(TTags.TTGameManager).GetComponent<TTDataHolder>();
                 }
                 return _dataHolder.currentGeneralData;
             }

@@ -45,7 +45,7 @@ namespace RenvoBex
         void Start()
         {
             Time.timeScale = 1;
-            transform.localPosition = new Vector3(0, 0, 0);
+            transform.localPosition = Vector3.zero;
 
             SelectBackground(true);
 
@@ -94,7 +94,7 @@ namespace RenvoBex
             // the slot flips once the slide finishes.
             if (isFirstTime)
             {
-                bg1 = Instantiate(backgroundPrefabs[newBg], new Vector3(0, 0, 0), Quaternion.identity);
+                bg1 = Instantiate(backgroundPrefabs[newBg], Vector3.zero, Quaternion.identity);
             }
             else if (isCurrentBg1)
             {

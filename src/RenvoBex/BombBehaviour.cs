@@ -101,7 +101,7 @@ namespace RenvoBex
 
         void RotateToQuarry(float angle, float time)
         {
-            LTDescr rot = LeanTween.rotateAround(gameObject, new Vector3(0, 0, 1), angle, time);
+            LTDescr rot = LeanTween.rotateAround(gameObject, Vector3.forward, angle, time);
             rot.setEase(rotateCurve).setOnComplete(() => ChooseAction());
         }
 

@@ -93,7 +93,7 @@ namespace RenvoBex
 
         void RotateToChosen(float angle, float time)
         {
-            tween = LeanTween.rotateAround(gameObject, new Vector3(0, 0, 1), angle, time);
+            tween = LeanTween.rotateAround(gameObject, Vector3.forward, angle, time);
             // Unlike the first bunker, it advances before shielding.
             tween.setEase(rotateCurve).setOnComplete(() => SetAdvance());
         }

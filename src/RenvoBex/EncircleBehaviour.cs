@@ -51,7 +51,7 @@ namespace RenvoBex
 
 		private void RotateToQuarry (float angle, float time)
 		{
-			tween = LeanTween.rotateAround (gameObject, new Vector3 (0f, 0f, 1f), angle, time);
+			tween = LeanTween.rotateAround (gameObject, Vector3.forward, angle, time);
 			// Each action's completion calls ChooseAction again, so the behaviour loops until the
 			// tween is cancelled or paused.
 			tween.setEase (rotateCurve).setOnComplete (ChooseAction);

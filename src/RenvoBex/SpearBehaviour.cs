@@ -108,7 +108,7 @@ namespace RenvoBex
 
 		private void RotateToQuarry(float angle, float time)
 		{
-			LTDescr tween = LeanTween.rotateAround(gameObject, new Vector3(0, 0, 1), angle, time);
+			LTDescr tween = LeanTween.rotateAround(gameObject, Vector3.forward, angle, time);
 			// Every movement and rotation tween chains back into ChooseAction, forming the enemy's
 			// decision loop.
 			tween.setEase(rotateCurve).setOnComplete(ChooseAction);
