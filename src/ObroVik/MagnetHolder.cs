@@ -16,7 +16,7 @@ namespace ObroVik
 
         public override void OnRunEnter()
         {
-            Vector3 scale = Vector3.one; ;
+            Vector3 scale = Vector3.one;
             if (playerState.isMagnetBoostActive)
             {
                 // Only X and Y are multiplied; a multiplier of 2 doubles the area in the plane

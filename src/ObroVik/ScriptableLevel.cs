@@ -32,8 +32,7 @@ namespace ObroVik
         public GameObject GetNewEnemyWavePrefab()
         {
             var prefabs = weightedWaves.SelectOneWeighted(w => w.chance).wavePrefabs;
-            var prefab =  prefabs.SelectRandom(1).First();
-            return prefab;
+            return prefabs.SelectRandom(1).First();
         }
 
         /// <summary>

@@ -51,10 +51,9 @@ namespace ObroVik
             // lerpValue is 0.25 and the text shows "25". A maxHealth of zero gives an infinite or
             // NaN value here.
             float lerpValue = newHealth / dataHolder.currentGeneralData.maxHealth;
-            float currentAng = minAngle + (maxAngle - minAngle) * lerpValue;
             speedText.text = Mathf.Round( (lerpValue * 100)).ToString();
 
-            currentAngle = currentAng;
+            currentAngle = minAngle + (maxAngle - minAngle) * lerpValue;
             
             dialCenter.transform.localEulerAngles = new Vector3(0,0, currentAngle);
 

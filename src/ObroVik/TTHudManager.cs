@@ -968,7 +968,7 @@ namespace ObroVik
             // started.
             mainBottomY = bottomButtonsPanel.transform.position.y;
 
-            LTDescr leftPanelMove = LeanTween.moveX(leftButtonsPanel, -50, 0.4f);
+            LeanTween.moveX(leftButtonsPanel, -50, 0.4f);
             LTDescr bottomMove = LeanTween.moveY(bottomButtonsPanel, -50, 0.4f);
 
             bottomMove.setOnComplete(MainToGameStep2);
@@ -991,7 +991,7 @@ namespace ObroVik
         void RunStartHudEntranceStep2()
         {
             
-            LTDescr scorePanelMove = LeanTween.moveX(scorePanel, scorePanelX, 0.4f);
+            LeanTween.moveX(scorePanel, scorePanelX, 0.4f);
 
         }
         
@@ -1003,7 +1003,7 @@ namespace ObroVik
             state = MenuState.GameoverToMain;
             Time.timeScale = 1;
 
-            LTDescr leftPanelMove = LeanTween.moveX(leftButtonsPanel, mainLeftX, 0.4f);
+            LeanTween.moveX(leftButtonsPanel, mainLeftX, 0.4f);
             LTDescr bottomMove = LeanTween.moveY(bottomButtonsPanel, mainBottomY, 0.4f);
 
             bottomMove.setOnComplete(GameToMainStep2);

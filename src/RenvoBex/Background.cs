@@ -143,7 +143,7 @@ namespace RenvoBex
                         // Only the outgoing background triggers completion; both tweens share the
                         // same duration.
                         LTDescr descr1 = LeanTween.moveX(currentGo, nextExitPosition.x, changeBgTime).setEase(wipeCurve);
-                        LTDescr descr2 = LeanTween.moveX(nextGo, 0, changeBgTime);
+                        LeanTween.moveX(nextGo, 0, changeBgTime);
                         descr1.setOnComplete(() => SwitchLevelStep2());
 
                         break;
@@ -152,8 +152,8 @@ namespace RenvoBex
                        
                         LTDescr descr3 = LeanTween.moveY(currentGo, nextExitPosition.y, changeBgTime).setEase(wipeCurve);
                        
-                        LTDescr descr4 = LeanTween.moveY(nextGo, 0, changeBgTime);
-                        descr3.setOnComplete(() => SwitchLevelStep2());;
+                        LeanTween.moveY(nextGo, 0, changeBgTime);
+                        descr3.setOnComplete(() => SwitchLevelStep2());
 
                         break;
                 }

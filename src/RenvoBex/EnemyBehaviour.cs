@@ -156,8 +156,7 @@ namespace RenvoBex
 		{
 			// The z Euler angle is in 0..360 and gives the turn from facing to the target;
 			// ChooseAction relies on that range.
-			Vector3 relative = Quaternion.FromToRotation(transform.up, q.transform.position - transform.position).eulerAngles;
-			return relative;
+			return Quaternion.FromToRotation(transform.up, q.transform.position - transform.position).eulerAngles;
 		}
 
 		#region implemented abstract members of TTBehaviour

@@ -233,7 +233,7 @@ namespace RenvoBex
 		{
 			Vector3 normalized = (obj2.transform.position - obj1.transform.position).normalized;
 			Vector3 position = obj1.transform.position + normalized * obj1.transform.localScale.x * 0.5f * dataHolder.currentGeneralData.spinnerSizeFactor;
-			GameObject particles = SimplePool.Spawn(hitParticles, position, Quaternion.identity);
+			SimplePool.Spawn(hitParticles, position, Quaternion.identity);
 		}
 
 		public override void OnRunEnter()

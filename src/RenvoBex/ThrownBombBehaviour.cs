@@ -59,7 +59,7 @@ namespace RenvoBex
         public void ThrowBomb()
         {
             bombActive = true;
-            LTDescr tween = LeanTween.value(gameObject, UpdateBombSpeed, maxBombSpeed, 0, BombThrownTime).setEase(bombThrowTime).setOnComplete(ArmBomb);
+            LeanTween.value(gameObject, UpdateBombSpeed, maxBombSpeed, 0, BombThrownTime).setEase(bombThrowTime).setOnComplete(ArmBomb);
 
         }
         public void UpdateBombSpeed(float speed)
@@ -98,7 +98,7 @@ namespace RenvoBex
             LeanTween.cancel(gameObject);
 
             var go = SimplePool.Spawn(explosionPrefab, transform.position, Quaternion.identity);
-            go.GetComponent<ExplosionBehaviour>().explosionDamage = bombDamage; ;
+            go.GetComponent<ExplosionBehaviour>().explosionDamage = bombDamage;
             go.transform.SetParent(null);
             bombArmed = false;
             bombActive = false;

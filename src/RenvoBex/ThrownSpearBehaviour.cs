@@ -37,7 +37,7 @@ namespace RenvoBex
             spearActive = true;
             // This tween only eases the speed from max to min; the spear keeps moving at
             // minSpearSpeed until it's despawned.
-            LTDescr tween = LeanTween.value(gameObject, UpdateSpearSpeed, maxSpearSpeed, minSpearSpeed, spearChangeSpeedTime).setEase(spearChangeSpeedtimeCurve);
+            LeanTween.value(gameObject, UpdateSpearSpeed, maxSpearSpeed, minSpearSpeed, spearChangeSpeedTime).setEase(spearChangeSpeedtimeCurve);
 
         }
 
