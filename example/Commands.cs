@@ -212,8 +212,8 @@ public static class Commands
         var audio = UnityEngine.Object.FindObjectOfType<TTAudioManager>();
 
         // The HUD's menu state is private; it is read here only to print it.
-        var menuState = typeof(TTHudManager).GetField("state", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-        string menu = menuState != null ? Convert.ToString(menuState.GetValue(null)) : "?";
+        var stateField = typeof(TTHudManager).GetField("state", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+        string menu = stateField != null ? Convert.ToString(stateField.GetValue(null)) : "?";
         sb.AppendLine(string.Format(Inv, "== screen: flow {0}, menu {1}, time scale {2:0.##} ==", flow.State, menu, Time.timeScale));
         var status = new List<string>();
         if (scores != null) status.Add("score " + scores.Score + ", best " + scores.BestScore);

@@ -396,12 +396,12 @@ public static class Scenes
         var waveBunker = Wave("WaveBunker", Tuple.Create(bunker, 0f, 5f, 0.1f, toPlayer), Tuple.Create(encircler, 3f, -4f, 1f, random));
         var waveBunker2 = Wave("WaveBunkerV2", Tuple.Create(bunker2, 3f, 4f, 0.1f, toPlayer), Tuple.Create(charger, -3f, -4f, 1f, toPlayer));
 
-        Func<string, int, int, float, float, ScriptableWave[], ScriptableLevel> level = (name, max, toPass, min, maxGap, waves) =>
+        Func<string, int, int, float, float, ScriptableWave[], ScriptableLevel> level = (name, maxEnemies, toPass, minGap, maxGap, waves) =>
         {
             var l = Asset<ScriptableLevel>(name);
-            l.maxEnemiesOnScreen = max;
+            l.maxEnemiesOnScreen = maxEnemies;
             l.scoreToPass = toPass;
-            l.timeBetweenWavesMin = min;
+            l.timeBetweenWavesMin = minGap;
             l.timeBetweenWavesMax = maxGap;
             l.weightedWaves = waves.ToList();
             return l;

@@ -111,12 +111,12 @@ public class JobTests
         Assert.Equal(GameState.EndPlay, Flow.State);
         Assert.NotEqual(before, Player.spinner.transform.position);
         Assert.True(Until(() => Flow.State != GameState.EndPlay, 2));
-        Assert.Equal(1, Regex(Log.ToString(), "Flow: LOSE RUN"));
-        Assert.Equal(1, Regex(Log.ToString(), "Flow: END RUN"));
+        Assert.Equal(1, CountMatches(Log.ToString(), "Flow: LOSE RUN"));
+        Assert.Equal(1, CountMatches(Log.ToString(), "Flow: END RUN"));
         Assert.Equal(GameState.Menu, Flow.State);
     }
 
-    static int Regex(string text, string pattern)
+    static int CountMatches(string text, string pattern)
     {
         return System.Text.RegularExpressions.Regex.Matches(text, pattern).Count;
     }

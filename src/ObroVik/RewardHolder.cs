@@ -213,8 +213,8 @@ namespace ObroVik
 						break;
 					case "RewardCoins":
 						PlaySound("CollectCoins");
-						int doubleFactorFactor = playerState.isDoubleCoinBoostActive ? 2 : 1;
-						int finalCoins = value * doubleFactorFactor;
+						int coinMultiplier = playerState.isDoubleCoinBoostActive ? 2 : 1;
+						int finalCoins = value * coinMultiplier;
 						EarnCurrency(finalCoins);
 						statisticsManager.ReportEvent("CollectCoins", finalCoins);
 						Deactivate();

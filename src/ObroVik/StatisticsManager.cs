@@ -92,7 +92,7 @@ namespace ObroVik
 
         public void ReportEvent(string eventName, int value)
         {
-            bool cond = false;
+            bool statMatched = false;
 
             // Every stat with a matching id is updated, so duplicate ids are all counted.
             foreach (var stat in stats)
@@ -119,13 +119,13 @@ namespace ObroVik
                         stat.runValue += value;
                     }
 
-                    cond = true;
+                    statMatched = true;
 
                     Debug.Log("Report Stat " + eventName + ": InRun=" + stat.runValue + " InRow=" + stat.runInRowValue + " Accumulative=" + stat.accumulatedValue);
                 }
             }
             // Achievements are checked only when some stat matched the event name.
-            if (cond)
+            if (statMatched)
             {
                 CheckAchivements(eventName);
             }

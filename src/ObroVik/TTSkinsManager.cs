@@ -112,13 +112,13 @@ namespace ObroVik
                return false;
             }
 
-            string tmp = displayedSkinData.skinName;
+            string selectedName = displayedSkinData.skinName;
             selectedSkinData = displayedSkinData;
             TTPlayerPrefs.SetString("SelectedSkin", selectedSkinData.skinName);
 
             foreach (var skin in skins)
             {
-                skin.isSelected = (skin.skinName == tmp);
+                skin.isSelected = (skin.skinName == selectedName);
                 GameObject item = menuSkinItems.First(si => si.name == skin.skinName);
                 item.GetComponent<SkinItemUpdater>().SetData(skin, selectedSkinData.skinName);
             }

@@ -142,18 +142,18 @@ namespace RenvoBex
                     case PositionIndex.Right:
                         // Only the outgoing background triggers completion; both tweens share the
                         // same duration.
-                        LTDescr descr1 = LeanTween.moveX(currentGo, nextExitPosition.x, changeBgTime).setEase(wipeCurve);
+                        LTDescr horizontalExit = LeanTween.moveX(currentGo, nextExitPosition.x, changeBgTime).setEase(wipeCurve);
                         LeanTween.moveX(nextGo, 0, changeBgTime);
-                        descr1.setOnComplete(() => SwitchLevelStep2());
+                        horizontalExit.setOnComplete(() => SwitchLevelStep2());
 
                         break;
                     case PositionIndex.Up:
                     case PositionIndex.Down:
                        
-                        LTDescr descr3 = LeanTween.moveY(currentGo, nextExitPosition.y, changeBgTime).setEase(wipeCurve);
+                        LTDescr verticalExit = LeanTween.moveY(currentGo, nextExitPosition.y, changeBgTime).setEase(wipeCurve);
                        
                         LeanTween.moveY(nextGo, 0, changeBgTime);
-                        descr3.setOnComplete(() => SwitchLevelStep2());
+                        verticalExit.setOnComplete(() => SwitchLevelStep2());
 
                         break;
                 }

@@ -141,11 +141,11 @@ namespace RenvoBex
             // Detached so that the bomb does not follow the thrower.
             bomb.transform.SetParent(null);
 
-            ThrownBombBehaviour bB = bomb.GetComponent<ThrownBombBehaviour>();
-            bB.bombDamage = bombDamage;
-            bB.maxBombSpeed = maxbombSpeed;
+            ThrownBombBehaviour thrownBomb = bomb.GetComponent<ThrownBombBehaviour>();
+            thrownBomb.bombDamage = bombDamage;
+            thrownBomb.maxBombSpeed = maxbombSpeed;
            
-            bB.ThrowBomb();
+            thrownBomb.ThrowBomb();
 
             mybomb.GetComponent<SpriteRenderer>().enabled = false;
 

@@ -39,7 +39,7 @@ namespace RenvoBex
 
 		private void AddListeners ()
 		{
-			enemyAnimator.ThrowOver += EnemyAnimatorBehaviour_ThrowOver;
+			enemyAnimator.ThrowOver += EnemyAnimator_ThrowOver;
 			enemyAnimator.ReloadOver += EnemyAnimator_ReloadOver;
 			enemyAnimator.ArmorOver += EnemyAnimator_ArmorOver;
 			enemyCollideBehaviour.ShieldHit += EnemyCollideBehaviour_ShieldHit;
@@ -49,7 +49,7 @@ namespace RenvoBex
 
 		private void RemoveListeners ()
 		{
-			enemyAnimator.ThrowOver -= EnemyAnimatorBehaviour_ThrowOver;
+			enemyAnimator.ThrowOver -= EnemyAnimator_ThrowOver;
 			enemyAnimator.ReloadOver -= EnemyAnimator_ReloadOver;
 			enemyAnimator.ArmorOver -= EnemyAnimator_ArmorOver;
 			enemyCollideBehaviour.ShieldHit -= EnemyCollideBehaviour_ShieldHit;
@@ -72,7 +72,7 @@ namespace RenvoBex
 			PauseSelf ();
 		}
 
-		protected void EnemyAnimatorBehaviour_ThrowOver(GameObject obj)
+		protected void EnemyAnimator_ThrowOver(GameObject obj)
 		{
 			ReleaseItem ();
 		}

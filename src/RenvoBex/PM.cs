@@ -229,10 +229,10 @@ namespace RenvoBex
 			}
 		}
 
-		void CreateHitParticles(GameObject obj1, GameObject obj2)
+		void CreateHitParticles(GameObject blade, GameObject hitObject)
 		{
-			Vector3 normalized = (obj2.transform.position - obj1.transform.position).normalized;
-			Vector3 position = obj1.transform.position + normalized * obj1.transform.localScale.x * 0.5f * dataHolder.currentGeneralData.spinnerSizeFactor;
+			Vector3 normalized = (hitObject.transform.position - blade.transform.position).normalized;
+			Vector3 position = blade.transform.position + normalized * blade.transform.localScale.x * 0.5f * dataHolder.currentGeneralData.spinnerSizeFactor;
 			SimplePool.Spawn(hitParticles, position, Quaternion.identity);
 		}
 

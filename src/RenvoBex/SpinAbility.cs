@@ -222,11 +222,11 @@ namespace RenvoBex
 
             if (playerState.Health < dataHolder.currentGeneralData.maxHealth)
             {
-				var Old = playerState.Health;
+				var healthBefore = playerState.Health;
                 playerState.Health = Mathf.Min(playerState.Health + increaseAmount, dataHolder.currentGeneralData.maxHealth);
 				// The reported amount is the health actually gained after the cap, truncated to an
 				// int.
-				statisticsManager.ReportEvent("CollectEnergy", (int)(playerState.Health - Old));
+				statisticsManager.ReportEvent("CollectEnergy", (int)(playerState.Health - healthBefore));
             }
             SetSpinBlend();
         }
