@@ -12,7 +12,7 @@ using GameState = ObroVik.TTGameFlow.GameState;
 public class JobTests
 {
     [Fact]
-    public void J01_BootSetsUpTheSdkAndLoadsGame2()
+    public void BootSetsUpTheSdkAndLoadsGame2()
     {
         Boot();
         Assert.Contains("PSDK initialized successfully.", Log.ToString());
@@ -22,7 +22,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J02_VoteSavesTheSideAndShowsTheMenu()
+    public void VoteSavesTheSideAndShowsTheMenu()
     {
         Boot();
         Assert.True(Visible("VotePanel"));
@@ -38,7 +38,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J03_PlayEntersARunWithTheFirstRunWave()
+    public void PlayEntersARunWithTheFirstRunWave()
     {
         Menu();
         float menuSize = Player.spinner.transform.localScale.x;
@@ -56,7 +56,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J04_DragMovesTheSpinnerInsideTheArena()
+    public void DragMovesTheSpinnerInsideTheArena()
     {
         Play();
         var drag = Find<MoveDragAbility>();
@@ -70,7 +70,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J05_WavesSpawnEnemiesThatGrowFromTheirShadowThenAct()
+    public void WavesSpawnEnemiesThatGrowFromTheirShadowThenAct()
     {
         Play();
         var manager = Find<EnemyManager>();
@@ -85,7 +85,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J06_KillScoresAndLootIsCollected()
+    public void KillScoresAndLootIsCollected()
     {
         Play();
         Assert.True(Until(() => Score.Score > 0, 8));
@@ -98,7 +98,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J07_AHitCostsHealthAndZeroHealthLosesTheRun()
+    public void AHitCostsHealthAndZeroHealthLosesTheRun()
     {
         Play();
         HitSpinnerWith(Explosion);
@@ -122,7 +122,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J08_TheRewardedVideoContinuesTheRun()
+    public void TheRewardedVideoContinuesTheRun()
     {
         Play();
         Type("click DebugButton", "click DebugGiveScoreButton", "click DebugGiveScoreButton", "click DebugGiveScoreButton", "click DebugLoseButton");
@@ -140,7 +140,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J09_GameOverShowsScoresThenCloseReturnsToTheMenu()
+    public void GameOverShowsScoresThenCloseReturnsToTheMenu()
     {
         Play();
         Type("click PauseButton", "click HomeButton");
@@ -160,7 +160,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_ReachingScoreToPassSwitchesLevelAndBackground()
+    public void ReachingScoreToPassSwitchesLevelAndBackground()
     {
         Play();
         Type("click DebugButton");
@@ -184,7 +184,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_PauseFreezesEnemiesAndEscapeResumes()
+    public void PauseFreezesEnemiesAndEscapeResumes()
     {
         Play();
         var manager = Find<EnemyManager>();
@@ -205,7 +205,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_PointsShowAndTheBestScoreIsSavedAndReported()
+    public void PointsShowAndTheBestScoreIsSavedAndReported()
     {
         Play();
         Type("click DebugButton", "click DebugGiveScoreButton", "click DebugGiveScoreButton");
@@ -219,7 +219,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J13_CoinsAreLoadedChangedSavedAndShown()
+    public void CoinsAreLoadedChangedSavedAndShown()
     {
         Menu();
         Assert.Equal("120", Hud.menuCurrencyText.text);
@@ -231,7 +231,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J14_SkinsArePreviewedBoughtAndSelected()
+    public void SkinsArePreviewedBoughtAndSelected()
     {
         Menu();
         Type("click SkinsButton");
@@ -250,7 +250,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J15_AMagnetBoughtGrowsTheFieldInTheNextRunOnly()
+    public void AMagnetBoughtGrowsTheFieldInTheNextRunOnly()
     {
         Menu();
         Type("click PowerupsButton");
@@ -269,7 +269,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J16_SettingsTogglesAreSavedAndApplied()
+    public void SettingsTogglesAreSavedAndApplied()
     {
         Menu();
         Type("click SettingsButton");
@@ -283,7 +283,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J17_EachPhasePlaysItsMusicAndSoundsFallBackToTheDebugSound()
+    public void EachPhasePlaysItsMusicAndSoundsFallBackToTheDebugSound()
     {
         Play();
         var audio = Find<TTAudioManager>();
@@ -296,7 +296,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J18_PublisherServicesAnswerAndTheStoreStaysUnpaid()
+    public void PublisherServicesAnswerAndTheStoreStaysUnpaid()
     {
         Menu();
         Type("click SocialConnectButton", "click LeaderboardButton", "click AchievementsButton", "click ShareButton", "click MoreAppsButton",
@@ -318,7 +318,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J19_AScoreAchievementIsReportedOnceAndRemembered()
+    public void AScoreAchievementIsReportedOnceAndRemembered()
     {
         Play();
         ScoreTenThenShowAchievements();
@@ -344,7 +344,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J20_DebugPanelsChangeTheLiveTuningData()
+    public void DebugPanelsChangeTheLiveTuningData()
     {
         Menu();
         Type("click DebugButton", "type FreeParamPanelgameSpeed 2", "click Plus");
@@ -363,7 +363,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J21_HideHelpersFollowTheFlowAndTheUnlockBarShows()
+    public void HideHelpersFollowTheFlowAndTheUnlockBarShows()
     {
         Menu();
         Assert.False(Visible("LoadingText"));
